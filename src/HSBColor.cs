@@ -1,0 +1,181 @@
+using System;
+using UnityEngine;
+ 
+/// <summary>
+/// Stores hue, saturation, brightness and alpha, each in 0..1. Hue is a fraction of a full turn,
+/// not degrees.
+/// </summary>
+[Serializable]
+public struct HSBColor
+{
+    public float h;
+    public float s;
+    public float b;
+    public float a;
+ 
+    public HSBColor( float h, float s, float b, float a )
+    {
+        this.h = h;
+        this.s = s;
+        this.b = b;
+        this.a = a;
+    }
+ 
+    public HSBColor( float h, float s, float b )
+    {
+        this.h = h;
+        this.s = s;
+        this.b = b;
+        this.a = 1f;
+    }
+ 
+    public HSBColor( Color col )
+    {
+        HSBColor temp = FromColor( col );
+        h = temp.h;
+        s = temp.s;
+        b = temp.b;
+        a = temp.a;
+    }
+ 
+    public static HSBColor FromColor( Color color )
+    {
+        HSBColor ret = new HSBColor( 0f, 0f, 0f, color.a );
+ 
+        float r = color.r;
+        float g = color.g;
+        float b = color.b;
+ 
+        float max = Mathf.Max( r, Mathf.Max( g, b ) );
+ 
+        // Black stays at hue 0 and saturation 0, which also avoids dividing by max below.
+        if( max <= 0 )
+            return ret;
+ 
+        float min = Mathf.Min( r, Mathf.Min( g, b ) );
+        float dif = max - min;
+ 
+        // Grey (max equal to min) has no defined hue, so it gets 0.
+        if( max > min ) {
+            // Green max maps to 60..180 and blue max to 180..300. For red max, 300..360 is used
+            // when b > g, e.g. (1, 0, 0.5) gives 330 degrees, stored as about 0.917.
+            if( g == max )
+                ret.h = ( b - r ) / dif * 60f + 120f;
+            else if( b == max )
+                ret.h = ( r - g ) / dif * 60f + 240f;
+            else if( b > g )
+                ret.h = ( g - b ) / dif * 60f + 360f;
+            else
+                ret.h = ( g - b ) / dif * 60f;
+            if( ret.h < 0 )
+                ret.h = ret.h + 360f;
+        } else
+            ret.h = 0;
+ 
+        // Converts degrees to the 0..1 range.
+        ret.h *= 1f / 360f;
+        ret.s = ( dif / max ) * 1f;
+        ret.b = max;
+ 
+        return ret;
+    }
+ 
+    public static Color ToColor( HSBColor hsbColor )
+    {
+        float r = hsbColor.b;
+        float g = hsbColor.b;
+        float b = hsbColor.b;
+        // Zero saturation leaves r = g = b = brightness, a grey.
+        if( hsbColor.s != 0 ) {
+            float max = hsbColor.b;
+            float dif = hsbColor.b * hsbColor.s;
+            float min = hsbColor.b - dif;
+ 
+            // Each 60-degree sector ramps one channel between min and max.
+            float h = hsbColor.h * 360f;
+ 
+            if( h < 60f ) {
+                r = max;
+                g = h * dif / 60f + min;
+                b = min;
+            } else if( h < 120f ) {
+                r = -( h - 120f ) * dif / 60f + min;
+                g = max;
+                b = min;
+            } else if( h < 180f ) {
+                r = min;
+                g = max;
+                b = ( h - 120f ) * dif / 60f + min;
+            } else if( h < 240f ) {
+                r = min;
+                g = -( h - 240f ) * dif / 60f + min;
+                b = max;
+            } else if( h < 300f ) {
+                r = ( h - 240f ) * dif / 60f + min;
+                g = min;
+                b = max;
+            } else if( h <= 360f ) {
+                r = max;
+                g = min;
+                b = -( h - 360f ) * dif / 60 + min;
+            } else {
+                r = 0;
+                g = 0;
+                b = 0;
+            }
+        }
+ 
+        // Clamped because hue or brightness outside 0..1 can push channels past that range.
+        return new Color( Mathf.Clamp01( r ), Mathf.Clamp01( g ), Mathf.Clamp01( b ), hsbColor.a );
+    }
+ 
+    public Color ToColor()
+    {
+        return ToColor( this );
+    }
+ 
+    public override string ToString()
+    {
+        return "H:" + h + " S:" + s + " B:" + b;
+    }
+ 
+    /// <summary>
+    /// A black or grey endpoint has a meaningless hue, so the other endpoint's hue is kept. A black
+    /// endpoint also gives up its saturation.
+    /// </summary>
+    public static HSBColor Lerp( HSBColor a, HSBColor b, float t )
+    {
+        float h,s;
+ 
+        if (a.b == 0) {
+            h = b.h;
+            s = b.s;
+        }
+        else if (b.b == 0) {
+            h = a.h;
+            s = a.s;
+        }
+        else {
+            if (a.s==0) {
+                h=b.h;
+            }
+            else if (b.s == 0) {
+                h=a.h;
+            }
+            else  {
+                // works around bug with LerpAngle
+                float angle = Mathf.LerpAngle(a.h * 360f, b.h * 360f, t);
+
+                // Wraps the result back into 0..360 before scaling to 0..1.
+                while (angle < 0f)
+                    angle += 360f;
+                while (angle > 360f)
+                    angle -= 360f;
+
+                h = angle / 360f;
+            }
+            s = Mathf.Lerp(a.s, b.s, t);
+        }
+       return new HSBColor(h, s, Mathf.Lerp(a.b, b.b, t), Mathf.Lerp(a.a, b.a, t));
+    }
+}
