@@ -1,0 +1,85 @@
+// Stands in for the Google Play Games plug-in: a local sign-in that always succeeds and keeps achievement progress in memory.
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using System;
+using System.Collections.Generic;
+using GooglePlayGames.BasicApi;
+
+namespace GooglePlayGames.BasicApi {
+
+	public class PlayGamesClientConfiguration {
+
+		public class Builder {
+			public PlayGamesClientConfiguration Build() {
+				return new PlayGamesClientConfiguration();
+			}
+		}
+	}
+}
+
+namespace GooglePlayGames {
+
+	public class PlayGamesPlatform : ISocialPlatform {
+
+		static PlayGamesPlatform instance;
+
+		PlayGamesLocalUser user = new PlayGamesLocalUser();
+		Dictionary<string, double> progress = new Dictionary<string, double>();
+
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration) {
+			instance = new PlayGamesPlatform();
+		}
+
+		/// <summary>
+		/// Makes the platform Social.Active, initializing it first if need be.
+		/// </summary>
+		public static PlayGamesPlatform Activate() {
+			if(instance == null)
+				instance = new PlayGamesPlatform();
+			Social.Active = instance;
+			return instance;
+		}
+
+		public ILocalUser localUser {
+			get { return user; }
+		}
+
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback) {
+			this.progress[achievementID] = progress;
+			Debug.Log("Play Games: achievement " + achievementID + " at " + progress + "%");
+			if(callback != null)
+				callback(true);
+		}
+
+		public void ShowAchievementsUI() {
+			if(progress.Count == 0)
+				Debug.Log("Play Games achievements: none yet");
+			foreach(KeyValuePair<string, double> entry in progress)
+				Debug.Log("Play Games achievement " + entry.Key + ": " + entry.Value + "%");
+		}
+	}
+
+	class PlayGamesLocalUser : ILocalUser {
+
+		bool signedIn;
+
+		public string userName {
+			get { return signedIn ? "Local player" : string.Empty; }
+		}
+
+		public string id {
+			get { return signedIn ? "local" : "0"; }
+		}
+
+		public bool authenticated {
+			get { return signedIn; }
+		}
+
+		public void Authenticate(Action<bool> callback) {
+			signedIn = true;
+			Debug.Log("Play Games: signed in as " + userName);
+			if(callback != null)
+				callback(true);
+		}
+	}
+}
