@@ -24,7 +24,7 @@ public class SeaSurface : MonoBehaviour {
 				//nothing
 			}else{
 				diffs[i] = Random.Range(-diffSize, diffSize);
-				targetHeights[i]=vtxs[i].z+diffs[i];
+				targetHeights[i]=vtxs[i].y+diffs[i];
 				vtxs[i].y+=diffs[i]*Random.Range(-1f,1f);
 			}
 		}
