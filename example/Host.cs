@@ -121,8 +121,9 @@ public class Host
 			Print("nothing to press named " + name);
 			return;
 		}
-		if (go.GetComponent<Button>() != null) go.GetComponent<Button>().Press();
-		else if (go.GetComponent<Slider>() != null) go.GetComponent<Slider>().value = F(value);
+		if (go.GetComponent<Button>() != null) {
+			if (!go.GetComponent<Button>().Press()) Print(name + " cannot be pressed now");
+		} else if (go.GetComponent<Slider>() != null) go.GetComponent<Slider>().value = F(value);
 		else if (go.GetComponent<Toggle>() != null) go.GetComponent<Toggle>().isOn = true;
 		else Print(name + " is not a button, slider or toggle");
 	}

@@ -10,7 +10,8 @@ public static partial class Scenes
 {
 	static void Stage(int number)
 	{
-		GameObject cam = MainCamera("God", new Vector3(0, 3, -10), "ss_bgm_stage");
+		RenderSettings.ambientLight = new Color(0.2647059f, 0.4f, 0.5294118f);
+		GameObject cam = MainCamera("God", new Vector3(0, 0.5f, -10), "ss_bgm_stage");
 		Audio(Obj("buttonSound", cam.transform.position, cam.transform), "ss_se_button", 1f);
 		GameObject blurPlane = Obj("blurPlane", cam.transform.position + new Vector3(0, 0, 14), cam.transform);
 		Art(blurPlane, Color.white);
@@ -64,7 +65,7 @@ public static partial class Scenes
 
 	static GameObject Player()
 	{
-		GameObject player = Obj("playerSoft", new Vector3(0, 3, 0), null, "Player");
+		GameObject player = Obj("playerSoft", new Vector3(0, 0.5f, 0), null, "Player");
 		Art(player, new Color(0.6f, 0.9f, 1f));
 		Sphere(player, 0.5f, true);
 		Sphere(player, 1f, true);
@@ -309,7 +310,7 @@ public static partial class Scenes
 	static void Tutorial(Transform player)
 	{
 		Canvas canvas = CanvasObj("tutorialCanvas", true);
-		GameObject area = Obj("tutorial", new Vector3(0, 3, 0));
+		GameObject area = Obj("tutorial", new Vector3(0, 1, 0));
 		Box<BoxCollider>(area, new Vector3(8, 4, 4), true);
 		TutorialController tc = area.AddComponent<TutorialController>();
 		tc.delay = 1f;

@@ -55,8 +55,12 @@ public class JellyMesh : MonoBehaviour {
 			Rigidbody body = point.AddComponent<Rigidbody>();
 			body.useGravity = false;
 			body.drag = pointDrag;
+			// The body's unit mass is shared among its points.
+			body.mass = 1f / pointCount;
 			SphereCollider collider = point.AddComponent<SphereCollider>();
 			collider.radius = pointRadius;
+			// A body disabled from the start (a rigid bubble) keeps its points out of the way.
+			collider.enabled = enabled;
 			point.AddComponent<JellyMeshPoint>().body = this;
 			referencePoints.Add(new ReferencePoint(body, collider));
 		}

@@ -26,8 +26,12 @@ namespace GooglePlayGames {
 		PlayGamesLocalUser user = new PlayGamesLocalUser();
 		Dictionary<string, double> progress = new Dictionary<string, double>();
 
+		/// <summary>
+		/// Keeps the platform (and its sign-in) while it is Social.Active; otherwise starts a new one.
+		/// </summary>
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration) {
-			instance = new PlayGamesPlatform();
+			if(instance == null || Social.Active != instance)
+				instance = new PlayGamesPlatform();
 		}
 
 		/// <summary>

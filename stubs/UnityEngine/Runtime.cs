@@ -69,6 +69,7 @@ namespace UnityEngine
 			sceneBuilders.Clear();
 			pendingLevel = null;
 			quitRequested = false;
+			Social.Active = null;
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();

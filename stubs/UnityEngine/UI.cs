@@ -222,9 +222,11 @@ namespace UnityEngine.UI
 
 		/// <summary>For the host: a tap on the button. Invokes onClick only when the button is active and
 		/// enabled, interactable, and reachable (see Reachable).</summary>
-		public void Press()
+		public bool Press()
 		{
-			if (IsActive() && IsInteractable() && Reachable()) onClick.Invoke();
+			if (!IsActive() || !IsInteractable() || !Reachable()) return false;
+			onClick.Invoke();
+			return true;
 		}
 
 		internal override void Copied() { onClick = (ButtonClickedEvent)onClick.Copy(); }
