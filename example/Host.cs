@@ -153,8 +153,9 @@ public class Host
 		Print("level: " + Application.loadedLevelName);
 		GameObject player = GameObject.Find("playerSoft");
 		if (player != null) {
+			Light light = player.GetComponentInChildren<Light>();
 			Print("player: " + V(player.transform.position) + " screen " + V(Camera.main.WorldToScreenPoint(player.transform.position))
-				+ " light " + player.GetComponentInChildren<Light>().intensity.ToString("0.000", CultureInfo.InvariantCulture));
+				+ " light " + (light != null ? light.intensity.ToString("0.000", CultureInfo.InvariantCulture) : "off"));
 		}
 		if (Camera.main != null) Print("camera: " + V(Camera.main.transform.position));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())

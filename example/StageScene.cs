@@ -38,7 +38,8 @@ public static partial class Scenes
 		maker.tapLightTransform = tapLight.transform;
 
 		CameraController cc = cam.AddComponent<CameraController>();
-		cc.player = player.transform;
+		// The camera follows the light ball, which drifts up to the surface once the stage is clear.
+		cc.player = GameObject.Find("star").transform;
 		cc.blurPlane = blurPlane.transform;
 		cc.clearBackground = Obj("clearBackground", new Vector3(0, 42, 10));
 		cc.clearBackground.SetActive(false);
@@ -69,7 +70,7 @@ public static partial class Scenes
 		Art(player, new Color(0.6f, 0.9f, 1f));
 		Sphere(player, 0.5f, true);
 		Sphere(player, 1f, true);
-		GameObject light = Obj("light", player.transform.position, player.transform, "light");
+		GameObject light = Obj("light", player.transform.position, player.transform);
 		light.AddComponent<Light>().intensity = 0.8f;
 		Art(light, new Color(1f, 0.95f, 0.6f));
 		GameObject sparkle = Obj("sparkle", player.transform.position, light.transform);
@@ -135,11 +136,12 @@ public static partial class Scenes
 
 		gc.gameOverCanvas = CanvasObj("gameOverCanvas", false);
 		Label(gc.gameOverCanvas, "gameOverLabel", "lc.gameOver");
+		// The two retry panels start hidden, out of the localizer's sight, so they hold English text.
 		gc.gameOverAd = UI("gameOverAd", gc.gameOverCanvas.transform);
-		Btn(gc.gameOverAd.transform, "continueAd", gc.ShowAdThenStartFromLastCheckpoint, "lc.watchAd");
+		Btn(gc.gameOverAd.transform, "continueAd", gc.ShowAdThenStartFromLastCheckpoint, "Watch an ad to continue");
 		gc.gameOverAd.SetActive(false);
 		gc.gameOverNoAd = UI("gameOverNoAd", gc.gameOverCanvas.transform);
-		Btn(gc.gameOverNoAd.transform, "continueCheckpoint", gc.StartFromLastCheckpoint, "lc.continue");
+		Btn(gc.gameOverNoAd.transform, "continueCheckpoint", gc.StartFromLastCheckpoint, "Continue from checkpoint");
 		gc.gameOverNoAd.SetActive(false);
 		Btn(gc.gameOverCanvas, "retry", gc.Reload, "lc.retry");
 		Btn(gc.gameOverCanvas, "exitGameOver", gc.Exit, "lc.exit");

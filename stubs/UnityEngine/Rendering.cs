@@ -117,8 +117,10 @@ namespace UnityEngine
 
 	public sealed class Light : Behaviour
 	{
-		public float intensity = 1f;
+		float lightIntensity = 1f;
 		public float range = 10f;
+
+		public float intensity { get { return lightIntensity; } set { lightIntensity = Mathf.Clamp(value, 0f, 8f); } }
 		public Color color = Color.white;
 	}
 
