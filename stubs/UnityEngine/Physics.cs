@@ -212,8 +212,9 @@ namespace UnityEngine
 				}
 			List<(Collider, Collider)> stayed = new List<(Collider, Collider)>(now);
 			List<(Collider, Collider)> left = new List<(Collider, Collider)>();
+			// As in Unity, a collider that was switched off or destroyed sends no exit.
 			foreach (var pair in touching)
-				if (!now.Contains(pair)) left.Add(pair);
+				if (!now.Contains(pair) && pair.Item1.Live && pair.Item2.Live) left.Add(pair);
 			touching = now;
 
 			foreach (var pair in entered) {
@@ -231,8 +232,8 @@ namespace UnityEngine
 
 		static void Both((Collider, Collider) pair, string message)
 		{
-			if (!pair.Item1.destroyed) pair.Item1.gameObject.SendMessage(message, pair.Item2, SendMessageOptions.DontRequireReceiver);
-			if (!pair.Item2.destroyed) pair.Item2.gameObject.SendMessage(message, pair.Item1, SendMessageOptions.DontRequireReceiver);
+			pair.Item1.gameObject.SendMessage(message, pair.Item2, SendMessageOptions.DontRequireReceiver);
+			pair.Item2.gameObject.SendMessage(message, pair.Item1, SendMessageOptions.DontRequireReceiver);
 		}
 
 		static bool Moving(Collider c)
