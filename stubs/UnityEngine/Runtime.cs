@@ -59,8 +59,7 @@ namespace UnityEngine
 		/// <summary>Destroys every object, kept ones too, and forgets the scenes: a fresh player.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects) go.destroyed = true;
-			objects.Clear();
+			foreach (GameObject go in objects.ToArray()) DestroyNow(go);
 			destroyQueue.Clear();
 			coroutines.Clear();
 			invokes.Clear();
