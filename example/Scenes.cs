@@ -42,13 +42,13 @@ public static partial class Scenes
 		return a;
 	}
 
-	static T Box<T>(GameObject go, Vector3 size, bool trigger, Vector3 center = default(Vector3)) where T : Component
+	static BoxCollider Box(GameObject go, Vector3 size, bool trigger, Vector3 center = default(Vector3))
 	{
 		BoxCollider b = go.AddComponent<BoxCollider>();
 		b.size = size;
 		b.center = center;
 		b.isTrigger = trigger;
-		return go.GetComponent<T>();
+		return b;
 	}
 
 	static SphereCollider Sphere(GameObject go, float radius, bool trigger)
@@ -155,7 +155,7 @@ public static partial class Scenes
 		Art(star, Color.white).enabled = false;
 		Obj("starLight", new Vector3(0, 4, 0), star.transform).AddComponent<Light>().range = 12f;
 		star.AddComponent<TitleScreenFallingStar>();
-		Box<BoxCollider>(Obj("sky", new Vector3(0, 4, 0)), new Vector3(20, 1, 4), true);
+		Box(Obj("sky", new Vector3(0, 4, 0)), new Vector3(20, 1, 4), true);
 		Common();
 	}
 

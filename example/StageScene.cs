@@ -54,8 +54,8 @@ public static partial class Scenes
 		Fragments();
 		Checkpoint(1, 10f);
 		Checkpoint(2, 20f);
-		Box<BoxCollider>(Obj("rock", new Vector3(3, 8, 0), null, "obstacle"), Vector3.one, false);
-		Box<BoxCollider>(Obj("zoomArea", new Vector3(0, 16, 0), null, "zoomOut"), new Vector3(20, 3, 4), true);
+		Box(Obj("rock", new Vector3(3, 8, 0), null, "obstacle"), Vector3.one, false);
+		Box(Obj("zoomArea", new Vector3(0, 16, 0), null, "zoomOut"), new Vector3(20, 3, 4), true);
 		Vent(player.transform);
 		MusicZone();
 		Creatures(player.transform);
@@ -88,7 +88,7 @@ public static partial class Scenes
 	static GameObject Surface()
 	{
 		GameObject finish = Obj("Finish", new Vector3(0, 40, 0), null, "Finish");
-		Box<BoxCollider>(finish, new Vector3(30, 1, 10), false);
+		Box(finish, new Vector3(30, 1, 10), false);
 		Mesh mesh = new Mesh();
 		Vector3[] grid = new Vector3[25];
 		for (int i = 0; i < 25; i++) grid[i] = new Vector3(-10 + 5 * (i % 5), 0, -5 + 2.5f * (i / 5));
@@ -183,7 +183,7 @@ public static partial class Scenes
 	static void Checkpoint(int number, float y)
 	{
 		GameObject point = Obj("checkpoint" + number, new Vector3(0, y, 0));
-		Box<BoxCollider>(point, new Vector3(30, 0.5f, 4), true);
+		Box(point, new Vector3(30, 0.5f, 4), true);
 		CheckpointController c = point.AddComponent<CheckpointController>();
 		c.checkpointNumber = number;
 		Canvas canvas = CanvasObj("checkpointCanvas" + number, true, point.transform);
@@ -195,7 +195,7 @@ public static partial class Scenes
 	static void Vent(Transform player)
 	{
 		GameObject vent = Obj("vent", new Vector3(-3, 12, 0));
-		Box<BoxCollider>(vent, new Vector3(1.5f, 3, 3), true, new Vector3(0, 1.5f, 0));
+		Box(vent, new Vector3(1.5f, 3, 3), true, new Vector3(0, 1.5f, 0));
 		vent.AddComponent<ParticleSystem>();
 		Audio(vent, "ss_se_vent", 2f).loop = true;
 		vent.AddComponent<ParticleChecker>().player = player;
@@ -204,7 +204,7 @@ public static partial class Scenes
 	static void MusicZone()
 	{
 		GameObject zone = Obj("musicZone", new Vector3(0, 30, 0));
-		Box<BoxCollider>(zone, new Vector3(30, 6, 10), true);
+		Box(zone, new Vector3(30, 6, 10), true);
 		GameObject music = Obj("zoneMusic", zone.transform.position, zone.transform);
 		Audio(music, "ss_bgm_deep", 60f).loop = true;
 		AudioFadeOut fade = zone.AddComponent<AudioFadeOut>();
@@ -249,7 +249,7 @@ public static partial class Scenes
 		Hazard("movingLight", new Vector3(2, 33, 2), false).AddComponent<LightController>();
 
 		GameObject rock = Obj("fallingRock", new Vector3(-4, 30, 0));
-		Box<BoxCollider>(rock, new Vector3(3, 6, 4), true, new Vector3(0, -3, 0));
+		Box(rock, new Vector3(3, 6, 4), true, new Vector3(0, -3, 0));
 		Body(rock, false, false);
 		Audio(rock, "ss_se_rumble", 2f);
 		Audio(rock, "ss_se_rockfall", 3f);
@@ -261,7 +261,7 @@ public static partial class Scenes
 		Body(fish, true, false);
 		fish.AddComponent<FlockingFishController>();
 		GameObject flock = Obj("flock", new Vector3(0, 12, 6));
-		Box<BoxCollider>(flock, new Vector3(8, 4, 4), true);
+		Box(flock, new Vector3(8, 4, 4), true);
 		FlockController fc = flock.AddComponent<FlockController>();
 		fc.flockSize = 6;
 		fc.fish = fish.transform;
@@ -293,7 +293,7 @@ public static partial class Scenes
 		Art(lantern, new Color(1f, 0.6f, 0.2f));
 		Body(lantern, false, false);
 		GameObject lanterns = Obj("lanterns", new Vector3(0, 42, 6));
-		Box<BoxCollider>(lanterns, new Vector3(10, 2, 2), true);
+		Box(lanterns, new Vector3(10, 2, 2), true);
 		LanternController lc = lanterns.AddComponent<LanternController>();
 		lc.lantern = lantern.transform;
 		lc.number = 5;
@@ -302,8 +302,9 @@ public static partial class Scenes
 		caustics.AddComponent<Projector>().material = new Material();
 		caustics.AddComponent<AnimatedProjector>().frames = new[] { new Texture2D(8, 8), new Texture2D(8, 8), new Texture2D(8, 8) };
 		Art(Obj("clouds", new Vector3(0, 48, 0)), Color.white).gameObject.AddComponent<SurroundClouds>();
-		Obj("bubbleParticles", new Vector3(0, 5, 2)).AddComponent<ParticleSystem>();
-		GameObject.Find("bubbleParticles").AddComponent<particleController>();
+		GameObject particles = Obj("bubbleParticles", new Vector3(0, 5, 2));
+		particles.AddComponent<ParticleSystem>();
+		particles.AddComponent<particleController>();
 		GameObject group = Obj("group", new Vector3(-3, 5, 4));
 		Art(group, Color.grey);
 		Obj("debugMover", Vector3.zero).AddComponent<MoveGroup>().group = group.transform;
@@ -313,7 +314,7 @@ public static partial class Scenes
 	{
 		Canvas canvas = CanvasObj("tutorialCanvas", true);
 		GameObject area = Obj("tutorial", new Vector3(0, 1, 0));
-		Box<BoxCollider>(area, new Vector3(8, 4, 4), true);
+		Box(area, new Vector3(8, 4, 4), true);
 		TutorialController tc = area.AddComponent<TutorialController>();
 		tc.delay = 1f;
 		tc.message = Label(canvas, "tutorialMessage", "lc.tutorialDrag", 0);

@@ -14,7 +14,7 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
 	protected readonly Host host;
-	readonly string dir = Path.Combine(Path.GetTempPath(), "sunken-" + Guid.NewGuid().ToString("N"));
+	readonly string dir = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
 	{

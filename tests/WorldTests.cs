@@ -85,7 +85,7 @@ public class WorldTests : GameTest
 	public void TheFlockSwimsOnlyNearTheCamera()
 	{
 		Load("stage2");
-		Transform fish = Find("flock").transform.GetChild(0);
+		Transform fish = Find("flock").GetComponentsInChildren<FlockingFishController>()[0].transform;
 		Vector3 start = fish.position;
 		host.Wait(1);
 		Assert.Equal(start, fish.position);

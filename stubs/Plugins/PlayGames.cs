@@ -71,10 +71,6 @@ namespace GooglePlayGames {
 			get { return signedIn ? "Local player" : string.Empty; }
 		}
 
-		public string id {
-			get { return signedIn ? "local" : "0"; }
-		}
-
 		public bool authenticated {
 			get { return signedIn; }
 		}

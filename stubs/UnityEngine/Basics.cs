@@ -80,7 +80,6 @@ namespace UnityEngine
 		}
 
 		public static void LoadLevel(string name) { Runtime.RequestLoad(name); }
-		public static void LoadLevel(int index) { Runtime.RequestLoad(Runtime.SceneName(index)); }
 
 		public static void Quit()
 		{

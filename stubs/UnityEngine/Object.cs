@@ -241,11 +241,6 @@ namespace UnityEngine
 			Runtime.coroutines.RemoveAll(c => c.routine == routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Runtime.coroutines.RemoveAll(c => c.owner == this);
-		}
-
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -253,7 +248,6 @@ namespace UnityEngine
 			Runtime.invokes.Add(new Runtime.Invocation { owner = this, method = methodName, at = Time.elapsed + time, repeat = repeatRate });
 		}
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class Coroutine : YieldInstruction

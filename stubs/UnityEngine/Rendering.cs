@@ -70,13 +70,6 @@ namespace UnityEngine
 			else colors[propertyName] = value;
 		}
 
-		public Color GetColor(string propertyName)
-		{
-			if (propertyName == "_Color") return color;
-			Color c;
-			return colors.TryGetValue(propertyName, out c) ? c : default(Color);
-		}
-
 		public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
 
 		public Texture GetTexture(string propertyName)
@@ -96,14 +89,12 @@ namespace UnityEngine
 	{
 		Vector3[] positions = { Vector3.zero, Vector3.forward };
 
-		public void SetVertexCount(int count) { Array.Resize(ref positions, Math.Max(0, count)); }
 
 		public void SetPosition(int index, Vector3 position)
 		{
 			if (InRange(index)) positions[index] = position;
 		}
 
-		public Vector3 GetPosition(int index) { return InRange(index) ? positions[index] : Vector3.zero; }
 
 		bool InRange(int index)
 		{
@@ -202,8 +193,6 @@ namespace UnityEngine
 		int Index(int x, int y) { return Wrap(y, height) * width + Wrap(x, width); }
 		static int Wrap(int v, int n) { return (v % n + n) % n; }
 
-		public void SetPixel(int x, int y, Color color) { pixels[Index(x, y)] = color; }
-		public Color GetPixel(int x, int y) { return pixels[Index(x, y)]; }
 
 		/// <summary>A PNG (8-bit RGBA) of the pixels; row 0 of the texture is the bottom of the image.</summary>
 		public byte[] EncodeToPNG()

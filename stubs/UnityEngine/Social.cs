@@ -7,7 +7,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		string userName { get; }
-		string id { get; }
 		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
@@ -24,7 +23,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		public ILocalUser localUser { get { return this; } }
 		public string userName { get { return string.Empty; } }
-		public string id { get { return "0"; } }
 		public bool authenticated { get { return false; } }
 
 		public void Authenticate(Action<bool> callback)

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
 	{
 		internal List<Delegate> calls = new List<Delegate>();
 
-		public void RemoveAllListeners() { calls.Clear(); }
 
 		/// <summary>A copy with the same listeners, for an instantiated component.</summary>
 		internal UnityEventBase Copy()
@@ -66,7 +65,6 @@ namespace UnityEngine.UI
 		public Vector3 position;
 		public Vector3 normal;
 		public Color color;
-		public Vector2 uv0;
 
 		public static readonly UIVertex simpleVert = new UIVertex { normal = Vector3.back, color = Color.white };
 	}
