@@ -152,7 +152,9 @@ public class WorldTests : GameTest
 		Warp(0, 42);
 		Vector3 wave = Get<MeshFilter>("Finish").mesh.vertices[12];
 		host.Wait(6);
-		Assert.NotEqual(wave, Get<MeshFilter>("Finish").mesh.vertices[12]);
+		Vector3[] waves = Get<MeshFilter>("Finish").mesh.vertices;
+		Assert.NotEqual(wave, waves[12]);
+		Assert.All(waves, v => Assert.InRange(v.y, -0.05f, 0.05f));
 		Assert.Same(Get<SeaSurfaceMaterialChanger>("Finish").aboveSurfaceMaterial, Get<Renderer>("Finish").sharedMaterial);
 		Assert.Equal(Cam.z, Find("clouds").transform.position.z);
 		Assert.NotEqual(star, Get<Renderer>("twinklingStar").material.color);
