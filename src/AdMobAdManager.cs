@@ -11,7 +11,6 @@ public class AdMobAdManager : MonoBehaviour {
 
 	public string adUnitId = "ca-app-pub-placeholder/interstitial";
 
-	private string levelToLoad = string.Empty;
 	private InterstitialAd interstitial;
 
 	public static AdMobAdManager Instance {
@@ -26,10 +25,9 @@ public class AdMobAdManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Keeps the level; for a stage ("stage" and its number) an interstitial is requested.
+	/// For a stage ("stage" and its number) an interstitial is requested, ready for its game over.
 	/// </summary>
 	public void SetLevelToLoad(string level) {
-		levelToLoad = level;
 		if(level.StartsWith("stage") && level.Length > 5 && char.IsDigit(level[5])) {
 			if(interstitial == null || !interstitial.IsLoaded()) {
 				RequestInterstitial();

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
 	{
 		internal List<Delegate> calls = new List<Delegate>();
 
-
 		/// <summary>A copy with the same listeners, for an instantiated component.</summary>
 		internal UnityEventBase Copy()
 		{
@@ -235,20 +234,18 @@ namespace UnityEngine.UI
 		public class SliderEvent : UnityEvent<float> { }
 
 		public SliderEvent onValueChanged = new SliderEvent();
-		float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
+		float m_Value;
 
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-
-		/// <summary>Clamped to minValue..maxValue; a change invokes onValueChanged.</summary>
-		public float value { get { return m_Value; } set { Set(value); } }
-
-		void Set(float input)
+		/// <summary>Clamped to 0..1, the default range; a change invokes onValueChanged.</summary>
+		public float value
 		{
-			float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (v == m_Value) return;
-			m_Value = v;
-			onValueChanged.Invoke(v);
+			get { return m_Value; }
+			set {
+				float v = Mathf.Clamp01(value);
+				if (v == m_Value) return;
+				m_Value = v;
+				onValueChanged.Invoke(v);
+			}
 		}
 
 		internal override void Copied() { onValueChanged = (SliderEvent)onValueChanged.Copy(); }
