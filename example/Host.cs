@@ -92,8 +92,8 @@ public class Host
 				break;
 			case "background":
 			case "foreground":
-				foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-					mb.gameObject.SendMessage("OnApplicationPause", a[0] == "background", SendMessageOptions.DontRequireReceiver);
+				foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+					go.SendMessage("OnApplicationPause", a[0] == "background", SendMessageOptions.DontRequireReceiver);
 				Frames(1);
 				break;
 			case "show":
@@ -155,12 +155,15 @@ public class Host
 		if (player != null) {
 			Light light = player.GetComponentInChildren<Light>();
 			Print("player: " + V(player.transform.position) + " screen " + V(Camera.main.WorldToScreenPoint(player.transform.position))
-				+ " light " + (light != null ? light.intensity.ToString("0.000", CultureInfo.InvariantCulture) : "off"));
+				+ " light " + (light != null ? light.intensity.ToString("0.000", CultureInfo.InvariantCulture) : "off")
+				+ " ambient " + HSBColor.FromColor(RenderSettings.ambientLight).b.ToString("0.000", CultureInfo.InvariantCulture));
 		}
 		if (Camera.main != null) Print("camera: " + V(Camera.main.transform.position));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (Visible(t.gameObject) && Alpha(t) > 0)
 				Print("text " + t.name + ": \"" + t.text + "\" alpha " + Alpha(t).ToString("0.00", CultureInfo.InvariantCulture));
+		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+			if (a.isPlaying) Print("audio " + a.name + ": " + a.clip.name + " volume " + a.volume.ToString("0.00", CultureInfo.InvariantCulture));
 		foreach (string pref in PlayerPrefs.Dump()) Print("pref " + pref);
 	}
 

@@ -35,10 +35,12 @@ public static partial class Scenes
 		return Runtime.Prefab(name);
 	}
 
-	static AudioSource Audio(GameObject go, string clip, float length = 60f)
+	/// <summary>A source of the named clip; only music plays on awake, the scripts play the rest.</summary>
+	static AudioSource Audio(GameObject go, string clip, float length = 60f, bool playOnAwake = false)
 	{
 		AudioSource a = go.AddComponent<AudioSource>();
 		a.clip = new AudioClip(clip, length);
+		a.playOnAwake = playOnAwake;
 		return a;
 	}
 
@@ -116,7 +118,7 @@ public static partial class Scenes
 	{
 		GameObject cam = Obj(name, position, null, "MainCamera");
 		cam.AddComponent<Camera>();
-		Audio(cam, clip).loop = true;
+		Audio(cam, clip, 60f, true).loop = true;
 		cam.AddComponent<VolumeController>();
 		return cam;
 	}
@@ -131,7 +133,7 @@ public static partial class Scenes
 	static void MenuMusic()
 	{
 		GameObject music = Obj("titleMusic", Vector3.zero);
-		Audio(music, "ss_bgm_title", 120f).loop = true;
+		Audio(music, "ss_bgm_title", 120f, true).loop = true;
 		music.AddComponent<TitleAudioManager>();
 	}
 
@@ -146,7 +148,7 @@ public static partial class Scenes
 		title.title = Label(canvas, "title", "★");
 		title.tapMessage = Label(canvas, "tapMessage", "lc.tapToBegin", 0.7058824f);
 		title.tapMessage.alignment = TextAnchor.MiddleCenter;
-		title.tapMessage.gameObject.AddComponent<LetterSpacing>();
+		title.tapMessage.gameObject.AddComponent<LetterSpacing>().spacing = 10f;
 
 		// The star rests in the sky area; it flares when it falls out of it.
 		GameObject star = Obj("star", new Vector3(0, 4, 0));

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The stages: the player rises from y 3 past fragments, checkpoints at y 10 and 20, obstacles,
+/// The stages: the player rises from y 0.5 past fragments, checkpoints at y 10.5 and 20, obstacles,
 /// a zoom-out area, a vent and a music zone to the surface at y 40. Creatures and scenery sit to
 /// the sides; stage1 adds the tutorial.
 /// </summary>
@@ -52,7 +52,7 @@ public static partial class Scenes
 		cam.AddComponent<Bloom>();
 
 		Fragments();
-		Checkpoint(1, 10f);
+		Checkpoint(1, 10.5f);
 		Checkpoint(2, 20f);
 		Box(Obj("rock", new Vector3(3, 8, 0), null, "obstacle"), Vector3.one, false);
 		Box(Obj("zoomArea", new Vector3(0, 16, 0), null, "zoomOut"), new Vector3(20, 3, 4), true);

@@ -41,8 +41,8 @@ public class FishMovements : MonoBehaviour {
     void OnCollisionEnter(Collision collision){
         Debug.Log("Collision");
         foreach (ContactPoint contact in collision.contacts) {
-            // Aims along the contact normal, scaled by maxDist.
-            rndShift = maxDist * contact.normal;
+            // Aims from the start along the contact normal, scaled by maxDist.
+            rndShift = startingPoint + maxDist * contact.normal;
             rndShift.y = startingPoint.y;
 			
         }

@@ -58,7 +58,9 @@ public class MenuTests : GameTest
 		host.Wait(2);
 		Assert.Equal("[load] stage1", LastLoad);
 		Assert.True(music == null);
-		Assert.Equal(0.5f, Camera.main.GetComponent<AudioSource>().volume);
+		AudioSource stage = Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying);
+		Assert.Equal("ss_bgm_stage", stage.clip.name);
+		Assert.Equal(0.5f, stage.volume);
 	}
 
 	[Fact]
@@ -131,7 +133,7 @@ public class MenuTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("continue", 10f)]
+	[InlineData("continue", 10.5f)]
 	[InlineData("restart", 0.5f)]
 	public void ASavedCheckpointOffersContinueOrRestart(string button, float y)
 	{

@@ -193,20 +193,22 @@ public class StageTests : GameTest
 	[Fact]
 	public void ContinueRestoresTheCheckpointFragmentsAndTime()
 	{
-		Load("stage2");
+		Load("stage1");
 		Warp(1.5f, 4.5f);
 		host.Wait(1);
 		Warp(0, 10);
-		float time = PlayerPrefs.GetFloat("stage2time");
+		float time = PlayerPrefs.GetFloat("stage1time");
 		Die();
 		host.Run("press continueCheckpoint");
 		host.Wait(1.2f);
-		Assert.Contains("Flurry event: stage2-checkpointStart", host.lines);
-		Assert.Equal(10, Player.position.y, 1);
-		Assert.Equal(10, Cam.y, 1);
+		Assert.Contains("Flurry event: stage1-checkpointStart", host.lines);
+		Assert.Equal(10.5f, Player.position.y, 1);
+		Assert.Equal(10.5f, Cam.y, 1);
 		Assert.Null(Find("fragments1"));
 		Assert.NotNull(Find("fragments2"));
 		Assert.InRange(Gc.GetGameTime(), time, time + 1);
+		TapAt(Player.position + new Vector3(0, -1, 0));
+		Assert.Single(Bubbles());
 	}
 
 	[Theory]
@@ -222,7 +224,7 @@ public class StageTests : GameTest
 		host.Run("press continueAd");
 		Assert.Contains(shown, host.lines);
 		host.Wait(1.5f);
-		Assert.Equal(10, Player.position.y, 1);
+		Assert.Equal(10.5f, Player.position.y, 1);
 	}
 
 	[Fact]

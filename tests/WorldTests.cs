@@ -52,6 +52,11 @@ public class WorldTests : GameTest
 		for (int i = 0; i < swimmers.Length; i++)
 			Assert.NotEqual(start[i], Find(swimmers[i]).transform.position);
 		Assert.True(Find("shell").transform.position.y > 2.5f);
+		FishMovements fish = Get<FishMovements>("wanderingFish");
+		Vector3 touch = fish.transform.position - new Vector3(0.5f, 0, 0);
+		host.Run("send God Warp " + touch.x + "," + touch.y + "," + touch.z);
+		Assert.Contains("Collision", host.lines);
+		Assert.InRange(Vector3.Distance(fish.rndShift, fish.startingPoint), 0, fish.maxDist);
 		Transform octopus = Find("octopus").transform;
 		Assert.False(Get<ParticleEmitter>("ink").emit);
 		Warp(octopus.position.x, octopus.position.y);

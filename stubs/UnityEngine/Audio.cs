@@ -16,7 +16,7 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop;
+		public bool loop, playOnAwake = true;
 		float vol = 1f, startedAt;
 		bool playing;
 
@@ -44,6 +44,11 @@ namespace UnityEngine
 		}
 
 		public void Stop() { playing = false; }
+
+		internal override void Woken()
+		{
+			if (playOnAwake && enabled) Play();
+		}
 
 		internal override void Copied() { playing = false; }
 	}

@@ -75,7 +75,8 @@ namespace UnityEngine
 		{
 			get {
 				string lang = Environment.GetEnvironmentVariable("LANG") ?? string.Empty;
-				return lang.StartsWith("ja") ? SystemLanguage.Japanese : SystemLanguage.English;
+				if (lang.StartsWith("ja")) return SystemLanguage.Japanese;
+				return lang == string.Empty || lang.StartsWith("en") ? SystemLanguage.English : SystemLanguage.Unknown;
 			}
 		}
 

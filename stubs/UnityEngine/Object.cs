@@ -225,11 +225,15 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		public bool enabled = true;
+		internal bool awoken;
+
+		/// <summary>What the engine itself does for the component when its object first wakes.</summary>
+		internal virtual void Woken() { }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, started;
+		internal bool started;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

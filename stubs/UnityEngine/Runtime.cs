@@ -24,7 +24,7 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		static bool loading;
-		static List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
+		static List<Behaviour> pendingAwake = new List<Behaviour>();
 		static List<string> sceneNames = new List<string>();
 		static Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
 		static string pendingLevel;
@@ -105,35 +105,36 @@ namespace UnityEngine
 
 		internal static void Created(Component c)
 		{
-			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb == null || !c.gameObject.inScene) return;
-			pendingAwake.Add(mb);
+			Behaviour b = c as Behaviour;
+			if (b == null || !c.gameObject.inScene) return;
+			pendingAwake.Add(b);
 			if (!loading) WakePending();
 		}
 
 		static void WakePending()
 		{
 			while (pendingAwake.Count > 0) {
-				MonoBehaviour[] batch = pendingAwake.ToArray();
+				Behaviour[] batch = pendingAwake.ToArray();
 				pendingAwake.Clear();
-				foreach (MonoBehaviour mb in batch) Wake(mb);
+				foreach (Behaviour b in batch) Wake(b);
 			}
 		}
 
-		static void Wake(MonoBehaviour mb)
+		static void Wake(Behaviour b)
 		{
-			if (mb.awoken || mb.destroyed || !mb.gameObject.inScene || !mb.gameObject.activeInHierarchy) return;
-			mb.awoken = true;
-			Call(mb, "Awake", null);
+			if (b.awoken || b.destroyed || !b.gameObject.inScene || !b.gameObject.activeInHierarchy) return;
+			b.awoken = true;
+			if (b is MonoBehaviour) Call((MonoBehaviour)b, "Awake", null);
+			else b.Woken();
 		}
 
 		internal static void AwakeAll(GameObject go)
 		{
 			if (!go.inScene || !go.activeInHierarchy) return;
 			foreach (Component c in go.components.ToArray())
-				if (c is MonoBehaviour) {
-					if (loading) pendingAwake.Add((MonoBehaviour)c);
-					else Wake((MonoBehaviour)c);
+				if (c is Behaviour) {
+					if (loading) pendingAwake.Add((Behaviour)c);
+					else Wake((Behaviour)c);
 				}
 			foreach (Transform child in go.transform.children.ToArray()) AwakeAll(child.gameObject);
 		}
@@ -330,7 +331,8 @@ namespace UnityEngine
 				clone.gameObject = go;
 				go.components.Add(clone);
 				map[c] = clone;
-				if (clone is MonoBehaviour) ((MonoBehaviour)clone).awoken = ((MonoBehaviour)clone).started = false;
+				if (clone is Behaviour) ((Behaviour)clone).awoken = false;
+				if (clone is MonoBehaviour) ((MonoBehaviour)clone).started = false;
 			}
 			go.SetTransform((Transform)map[source.transform]);
 			go.transform.SetParentRaw(parent);
