@@ -334,7 +334,7 @@ public class StageTests : GameTest
 	public void TheCameraFollowsWithADeadZoneAndZoomsOutInZoomAreas()
 	{
 		Load("stage2");
-		Player.GetComponent<JellyMesh>().SetPosition(new Vector3(0, 4, 0), true);
+		Player.GetComponent<JellyMesh>().SetPosition(new Vector3(0, 4, 0), false);
 		host.Wait(0.5f);
 		Assert.InRange(Cam.y, 0.6f, 3f);
 		host.Wait(6);

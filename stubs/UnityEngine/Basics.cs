@@ -24,7 +24,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Escape, Q, Space, Return }
+	public enum KeyCode { Escape, Q }
 
 	public static class Input
 	{

@@ -76,7 +76,6 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 
 		public GameObject(string name) : this(name, true) { }
-		public GameObject() : this("New Game Object") { }
 
 		internal GameObject(string name, bool inScene)
 		{
@@ -97,7 +96,6 @@ namespace UnityEngine
 		internal void SetActiveSilently(bool value) { active = value; }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool isPrefab { get { return !inScene; } }
 
 		public void SetActive(bool value)
 		{
@@ -205,13 +203,10 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Collider collider { get { return gameObject.collider; } }
@@ -245,13 +240,10 @@ namespace UnityEngine
 			Runtime.coroutines.RemoveAll(c => c.routine == routine);
 		}
 
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1); }
-
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			Runtime.invokes.Add(new Runtime.Invocation { owner = this, method = methodName, at = Time.elapsed + time, repeat = repeatRate });
 		}
-
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -274,7 +266,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		public AddComponentMenu(string menuName) { }
 		public AddComponentMenu(string menuName, int order) { }
 	}
 

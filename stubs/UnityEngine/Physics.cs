@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Impulse }
 
 	public class Rigidbody : Component
 	{
@@ -20,9 +20,7 @@ namespace UnityEngine
 			if (isKinematic) return;
 			switch (mode) {
 				case ForceMode.Force: velocity += force * (Time.deltaTime / mass); break;
-				case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
 				case ForceMode.Impulse: velocity += force / mass; break;
-				default: velocity += force; break;
 			}
 		}
 

@@ -33,7 +33,6 @@ namespace UnityEngine
 				for (int i = 0; i < slots.Length; i++) result[i] = Own(i);
 				return result;
 			}
-			set { slots = value == null ? new Material[0] : (Material[])value.Clone(); }
 		}
 
 		Material Own(int i)
@@ -82,19 +81,16 @@ namespace UnityEngine
 	public sealed class SpriteRenderer : Renderer
 	{
 		public Color color = Color.white;
-		public Sprite sprite;
 	}
 
 	public sealed class LineRenderer : Renderer
 	{
 		Vector3[] positions = { Vector3.zero, Vector3.forward };
 
-
 		public void SetPosition(int index, Vector3 position)
 		{
 			if (InRange(index)) positions[index] = position;
 		}
-
 
 		bool InRange(int index)
 		{
@@ -189,11 +185,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 
-		// Coordinates outside the texture wrap around (Unity's default repeat mode).
-		int Index(int x, int y) { return Wrap(y, height) * width + Wrap(x, width); }
-		static int Wrap(int v, int n) { return (v % n + n) % n; }
-
-
 		/// <summary>A PNG (8-bit RGBA) of the pixels; row 0 of the texture is the bottom of the image.</summary>
 		public byte[] EncodeToPNG()
 		{
@@ -267,10 +258,8 @@ namespace UnityEngine
 	{
 		public bool enableEmission = true;
 		public Color startColor = Color.white;
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
 	}
 
 	public class ParticleEmitter : Component
@@ -295,7 +284,6 @@ namespace UnityEngine
 	public sealed class Animation : Behaviour
 	{
 		List<AnimationState> states = new List<AnimationState>();
-		AnimationState playing;
 
 		/// <summary>The state of the named clip, made on first use and kept.</summary>
 		public AnimationState this[string name]
@@ -307,28 +295,11 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { return playing != null && enabled && gameObject.activeInHierarchy; } }
-
-		/// <summary>Plays the first clip (the stand-in's default clip); false when there is none.</summary>
-		public bool Play() { return states.Count > 0 && Play(states[0].name); }
-
-		public bool Play(string name)
-		{
-			playing = this[name];
-			return true;
-		}
-
 		internal override void Copied()
 		{
 			List<AnimationState> old = states;
-			AnimationState wasPlaying = playing;
 			states = new List<AnimationState>();
-			playing = null;
-			foreach (AnimationState s in old) {
-				AnimationState c = this[s.name];
-				c.speed = s.speed;
-				if (s == wasPlaying) playing = c;
-			}
+			foreach (AnimationState s in old) this[s.name].speed = s.speed;
 		}
 	}
 

@@ -41,9 +41,6 @@ namespace UnityEngine
 			sceneBuilders[name] = build;
 		}
 
-		public static int SceneIndex(string name) { return sceneNames.IndexOf(name); }
-		public static string SceneName(int index) { return sceneNames[index]; }
-
 		/// <summary>Makes a prefab: an object outside the scene that only Instantiate brings in.</summary>
 		public static GameObject Prefab(string name)
 		{

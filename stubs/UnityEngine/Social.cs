@@ -6,7 +6,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		string userName { get; }
 		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
@@ -22,7 +21,6 @@ namespace UnityEngine.SocialPlatforms
 	sealed class NoPlatform : ISocialPlatform, ILocalUser
 	{
 		public ILocalUser localUser { get { return this; } }
-		public string userName { get { return string.Empty; } }
 		public bool authenticated { get { return false; } }
 
 		public void Authenticate(Action<bool> callback)

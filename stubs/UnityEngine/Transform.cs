@@ -99,8 +99,6 @@ namespace UnityEngine
 		{
 			rotation = Quaternion.LookRotation(worldPosition - position);
 		}
-
-		public void LookAt(Transform target) { LookAt(target.position); }
 	}
 
 	public sealed class RectTransform : Transform
