@@ -172,8 +172,7 @@ namespace UnityEngine
 			foreach (Invocation i in invokes.ToArray()) {
 				if (i.owner == null) { invokes.Remove(i); continue; }
 				if (Time.elapsed < i.at - 1e-6) continue;
-				if (i.repeat < 0) invokes.Remove(i);
-				else i.at += i.repeat;
+				i.at += i.repeat;
 				Call(i.owner, i.method, null);
 			}
 
