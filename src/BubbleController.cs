@@ -183,11 +183,12 @@ public class BubbleController : MonoBehaviour {
 		t.localScale = transform.localScale * scaleFactor;
 		
 		float time = 0f;
-		// There are about 60 ticks of 1/60 s. The ring grows 0.025 per tick, about 1.5 in all, and
-		// loses 0.05 alpha per tick, so it turns fully transparent after about 20 ticks.
+		// Runs for 1 s, one tick a frame, ending before the bubble is destroyed at 1.5 s. The ring
+		// grows 0.025 per tick, about 1.5 in all at 60 frames a second, and loses 0.05 alpha per
+		// tick, so it turns fully transparent after 20 ticks.
 		while(time < 1f) {
-			yield return new WaitForSeconds(1f/60f);
-			time += 1f/60f;
+			yield return null;
+			time += Time.deltaTime;
 			
 			t.localScale += new Vector3(0.025f, 0.025f, 0.025f);
 			Color c = t.GetComponent<SpriteRenderer>().color;

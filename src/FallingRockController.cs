@@ -22,6 +22,7 @@ public class FallingRockController : MonoBehaviour {
     void OnTriggerEnter(Collider other) {
 
         if (other.transform.tag == "Player"&&flag==false) {
+            flag = true;
             rockSound[0].Play();
             foreach (Transform obj in transform){
                 if(obj.transform.tag=="smallRock"){

@@ -41,7 +41,7 @@ public class FlockController : MonoBehaviour
 		target.y += UnityEngine.Random.Range(b.min.y / 3, b.max.y / 3);
 		
 		float startX = (UnityEngine.Random.Range(0, 2) == 0) ? b.min.x + 1 : b.max.x - 1;
-		float startY = UnityEngine.Random.Range(b.min.y + 1, b.max.y + 1);
+		float startY = UnityEngine.Random.Range(b.min.y + 1, b.max.y - 1);
 		
 		for(int i = 0; i < flockSize; ++i) {
 			Transform fishTransform = (Transform)Instantiate(fish, new Vector3(startX, startY + UnityEngine.Random.Range(-0.25f, 0.25f), UnityEngine.Random.Range(b.min.z, b.max.z)), Quaternion.identity);

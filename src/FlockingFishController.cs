@@ -44,7 +44,7 @@ public class FlockingFishController : MonoBehaviour
 	{
 		flockActive = false;
 		transform.rigidbody.velocity = Vector3.zero;
-		transform.rigidbody.isKinematic = false;
+		transform.rigidbody.isKinematic = true;
 	}
 	
 	public void Run()

@@ -80,8 +80,9 @@ public class JumpingShellController : MonoBehaviour {
             args2.Add("speed", (float)0.4);
             args2.Add("y", transform.position.y - 1.5f);
             iTween.MoveTo(this.gameObject, args2);
-            // Shaking resumes 3 + waitingTime seconds after the descent starts.
-            yield return new WaitForSeconds(3 + waitingTime);
+            // Shaking resumes 3.75 + waitingTime seconds after the descent starts, once the
+            // 1.5 unit descent at speed 0.4 has ended.
+            yield return new WaitForSeconds(3.75f + waitingTime);
             shakeSwitch = true;
 
 

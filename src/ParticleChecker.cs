@@ -95,6 +95,7 @@ public class ParticleChecker : MonoBehaviour
 		// The stop thresholds sit 0.1 beyond the start thresholds so the sound does not toggle
 		// every frame at the boundary.
 		if((player.transform.position.y - transform.position.y >= 6.1f && isPlaying && isOn)
+		   || (transform.position.y - player.transform.position.y >= 3.1f && isPlaying && isOn)
 		   || (Mathf.Abs(player.transform.position.x - transform.position.x) >=  5.1f && isPlaying && isOn ))
 		{
 			isPlaying = false;

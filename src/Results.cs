@@ -89,7 +89,8 @@ public class Results : MonoBehaviour {
 		int fragmentsRank = FragmentRank(foundFragments, maxFragments);
 		
 		// Stars average the two ranks, rounding down, then lose one for any retry and another for
-		// more than three; for example ranks 5 and 4 give 4, and with two retries 3.
+		// more than three, never below zero; for example ranks 5 and 4 give 4, and with two
+		// retries 3.
 		stars = (timeRank + fragmentsRank) / 2;
 		
 		int retriesTotal = PlayerPrefs.HasKey(Application.loadedLevelName + "retries") ? 
@@ -100,7 +101,7 @@ public class Results : MonoBehaviour {
 			stars--;
 		}
 		
-		if(retriesTotal > 3)
+		if(retriesTotal > 3 && stars > 0)
 		{
 			stars--;
 		}
@@ -112,8 +113,7 @@ public class Results : MonoBehaviour {
 			starsText += "★";
 		}
 		
-		// Pads with empty stars up to five; if stars drops below zero the first loop adds none and
-		// this one adds more than five.
+		// Pads with empty stars up to five.
 		for(int stage = 0; stage < 5-stars; stage++)
 		{
 			starsText += "☆";

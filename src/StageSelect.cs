@@ -318,6 +318,12 @@ public class StageSelect : MonoBehaviour
 
     IEnumerator LoadLevel(int level, bool continueFromCheckpoint)
     {
+        // Only one load runs, and swipes and taps are ignored from here on.
+        if (!loaded)
+        {
+            yield break;
+        }
+        loaded = false;
 
         audioTransform.GetComponent<AudioSource>().Play();
         // Passing -40 with exit movement shrinks the chosen card and motif as they sink out of

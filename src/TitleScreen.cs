@@ -107,7 +107,7 @@ public class TitleScreen : MonoBehaviour
         }
 
         // detect whether mouse is clicked
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButtonDown(0) && !mousePressed)
         {
             // Stops the pulse so FadeText can fade the prompt without it being overwritten.
             mousePressed = true;

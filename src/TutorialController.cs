@@ -19,6 +19,7 @@ public class TutorialController : MonoBehaviour
     /// Prevents the hint fading in again when the player re-enters before it has faded out.
     /// </summary>
     private bool shown = false;
+    private bool hiding = false;
 
     // Use this for initialization
     void Start()
@@ -39,10 +40,11 @@ public class TutorialController : MonoBehaviour
     {
         if (other.tag == "Player" && shown)
         {
-            // Fades out only when the player exits past the top; leaving downward keeps the hint
-            // up.
-            if (other.transform.position.y > transform.position.y)
+            // Fades out only when the player exits past the top, once; leaving downward keeps the
+            // hint up.
+            if (other.transform.position.y > transform.position.y && !hiding)
             {
+                hiding = true;
                 StartCoroutine(FadeOut());
             }
         }

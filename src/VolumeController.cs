@@ -65,6 +65,10 @@ public class VolumeController : MonoBehaviour
         while (a.volume < targetVolume)
         {
             yield return null;
+            if (a == null)
+            {
+                yield break;
+            }
             // Fades in by 0.05 per frame; a step past the target is clamped below.
             a.volume += 0.05f;
         }
@@ -89,6 +93,10 @@ public class VolumeController : MonoBehaviour
 
     public static float VolumeForClip(AudioSource a)
     {
+        if (a.clip == null)
+        {
+            return 0f;
+        }
         if (a.clip.name.StartsWith("ss_bgm"))
         {
             return PlayerPrefs.GetFloat("bgmVolume");
@@ -101,7 +109,7 @@ public class VolumeController : MonoBehaviour
         {
             return PlayerPrefs.GetFloat("seVolume");
         }
-        // Clips whose names match no prefix are muted.
+        // Sources with no clip, or a clip whose name matches no prefix, are muted.
         return 0f;
     }
 }

@@ -27,8 +27,10 @@ public class MenuTests : GameTest
 	{
 		Begin();
 		host.Run("tap 360 640");
+		host.Run("tap 360 640");
 		host.Wait(5);
 		Assert.Equal("[load] stageSelect", LastLoad);
+		Assert.Single(host.lines, l => l == "Flurry event: start");
 	}
 
 	[Fact]

@@ -9,12 +9,13 @@ public class RuleTests : GameTest
 	[InlineData("ss_se_pop", 0.7f)]
 	[InlineData("ss_me_clear", 0.7f)]
 	[InlineData("voice", 0f)]
+	[InlineData(null, 0f)]
 	public void VolumeForClipFollowsTheClipNamePrefix(string clip, float volume)
 	{
 		PlayerPrefs.SetFloat("bgmVolume", 0.3f);
 		PlayerPrefs.SetFloat("seVolume", 0.7f);
 		AudioSource source = new GameObject("source").AddComponent<AudioSource>();
-		source.clip = new AudioClip(clip, 1);
+		source.clip = clip == null ? null : new AudioClip(clip, 1);
 		Assert.Equal(volume, VolumeController.VolumeForClip(source));
 	}
 
