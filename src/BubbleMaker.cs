@@ -108,9 +108,9 @@ public class BubbleMaker : MonoBehaviour {
 				// With three bubbles alive, a new touch pops the oldest. Removing it first leaves
 				// nothing for the RemoveBubble call inside PopBubble to find.
 				if(bubbles.Count == 3) {
-					Transform be = bubbles[0];
-					bubbles.Remove(be);
-					be.GetComponent<BubbleController>().PopBubble(false);;
+					Transform oldest = bubbles[0];
+					bubbles.Remove(oldest);
+					oldest.GetComponent<BubbleController>().PopBubble(false);;
 				}
 
 

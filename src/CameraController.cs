@@ -43,22 +43,20 @@ public class CameraController : MonoBehaviour
 			transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(relativePos), Time.deltaTime * 0.5f);
 			blurPlane.eulerAngles = new Vector3(90, 180, 0);
 		
-			// newX carries the vertical coordinate and newY the horizontal one; they are put back
-			// in x, y order when newPos is built.
-			float newX = currentPos.y, newY = currentPos.x;
+			float newY = currentPos.y, newX = currentPos.x;
 					
 			// The camera only moves when the player leaves a 0.5-unit box around it, easing by the
 			// overshoot times moveDampening per second.
 			if(player.position.y > currentPos.y + yBounds)
-				newX = Mathf.Lerp(newX, newX + (player.position.y - (currentPos.y + yBounds)), moveDampening * Time.deltaTime);
+				newY = Mathf.Lerp(newY, newY + (player.position.y - (currentPos.y + yBounds)), moveDampening * Time.deltaTime);
 			if(player.position.y < currentPos.y - yBounds)
-				newX = Mathf.Lerp(newX, newX + (player.position.y - (currentPos.y - yBounds)), moveDampening * Time.deltaTime);
+				newY = Mathf.Lerp(newY, newY + (player.position.y - (currentPos.y - yBounds)), moveDampening * Time.deltaTime);
 			if(player.position.x > currentPos.x + xBounds)
-				newY = Mathf.Lerp(newY, newY + (player.position.x - (currentPos.x + xBounds)), moveDampening * Time.deltaTime);
+				newX = Mathf.Lerp(newX, newX + (player.position.x - (currentPos.x + xBounds)), moveDampening * Time.deltaTime);
 			if(player.position.x < currentPos.x - xBounds)
-				newY = Mathf.Lerp(newY, newY + (player.position.x - (currentPos.x - xBounds)), moveDampening * Time.deltaTime);
+				newX = Mathf.Lerp(newX, newX + (player.position.x - (currentPos.x - xBounds)), moveDampening * Time.deltaTime);
 				
-			Vector3 newPos = new Vector3(newY, newX, currentPos.z);
+			Vector3 newPos = new Vector3(newX, newY, currentPos.z);
 			
 			if(zooming && Mathf.Abs(newPos.z - targetZ) > 0.01f) {	
 				newPos.z = Mathf.Lerp(newPos.z, targetZ, Time.deltaTime);

@@ -5,7 +5,7 @@ public class FallingRockController : MonoBehaviour {
 
     private Vector3 pos;
     private Vector3 pos2;
-    private bool flag = false;
+    private bool triggered = false;
     public float waitingTime = 5;
 
     AudioSource[] rockSound;
@@ -21,8 +21,8 @@ public class FallingRockController : MonoBehaviour {
 
     void OnTriggerEnter(Collider other) {
 
-        if (other.transform.tag == "Player"&&flag==false) {
-            flag = true;
+        if (other.transform.tag == "Player"&&triggered==false) {
+            triggered = true;
             rockSound[0].Play();
             foreach (Transform obj in transform){
                 if(obj.transform.tag=="smallRock"){
@@ -42,7 +42,7 @@ public class FallingRockController : MonoBehaviour {
         // The main rock drops waitingTime seconds after the player enters.
         yield return new WaitForSeconds(waitingTime);
         rockSound[1].Play();
-        flag = true;
+        triggered = true;
         transform.rigidbody.useGravity = true;
         pos.x = this.transform.position.x;
         pos.y = this.transform.position.y - 4;

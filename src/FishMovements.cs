@@ -24,9 +24,9 @@ public class FishMovements : MonoBehaviour {
             
 
 
-            Quaternion dirrr = Quaternion.LookRotation(rndShift - transform.position);
+            Quaternion targetRotation = Quaternion.LookRotation(rndShift - transform.position);
 
-            transform.rotation = Quaternion.Lerp(transform.rotation, dirrr, Time.deltaTime);
+            transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime);
 
         }
 

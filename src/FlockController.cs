@@ -62,17 +62,17 @@ public class FlockController : MonoBehaviour
 		Bounds b = transform.GetComponent<BoxCollider>().bounds;
 		// The flock counts as near while the camera is within 8 units of the box vertically and 5
 		// horizontally.
-		bool justActive = (b.min.y - 8 < Camera.main.transform.position.y && b.max.y + 8 > Camera.main.transform.position.y && 
+		bool cameraNear = (b.min.y - 8 < Camera.main.transform.position.y && b.max.y + 8 > Camera.main.transform.position.y && 
 		    b.min.x - 5 < Camera.main.transform.position.x && b.max.x + 5 > Camera.main.transform.position.x);
 			
-		if(!flockActive && justActive) {
+		if(!flockActive && cameraNear) {
 			flockActive = true;
 			
 			foreach(Transform x in flock) {
 				x.GetComponent<FlockingFishController>().Activate();
 			}
 			
-		} else if(flockActive && !justActive) {
+		} else if(flockActive && !cameraNear) {
 			flockActive = false;
 			
 			foreach(Transform x in flock) {
@@ -92,8 +92,8 @@ public class FlockController : MonoBehaviour
 			}
 			
 			// Fish never move on their own; they are stepped from here in FixedUpdate.
-			foreach (Transform stroppy in flock) {
-				stroppy.GetComponent<FlockingFishController>().Run();
+			foreach (Transform x in flock) {
+				x.GetComponent<FlockingFishController>().Run();
 			}
 			
 			timeToNextTarget += Time.deltaTime;

@@ -129,24 +129,24 @@ public class GameController : MonoBehaviour {
 			} else if(c.checkpointNumber == checkpointToLoad) {
 				c.SetShown();
 				// move the player to the checkpoint object directly
-				Vector3 newPos2 = c.transform.position;
+				Vector3 newPos = c.transform.position;
 				// The player sits on z = 0, while this object keeps its own depth.
-				newPos2.z = 0;
-				player.position = newPos2;
-				player.GetComponent<JellyMesh>().SetPosition(newPos2,false);
-				newPos2.z = transform.position.z;
-				transform.position = newPos2;
+				newPos.z = 0;
+				player.position = newPos;
+				player.GetComponent<JellyMesh>().SetPosition(newPos,false);
+				newPos.z = transform.position.z;
+				transform.position = newPos;
 			} 
 		}
 
 		if(PlayerPrefs.HasKey(Application.loadedLevelName+"fragmentPositions")) {
 			Vector3[] fragmentPositions = PlayerPrefsX.GetVector3Array(Application.loadedLevelName+"fragmentPositions");
-			foreach(GameObject file in fragments) {
+			foreach(GameObject fragment in fragments) {
 				foreach(Vector3 fp in fragmentPositions) {
 					// A fragment within 0.5 units of any saved position is disabled, so small
 					// float drift between save and load still matches.
-					if(Vector3.Distance(file.transform.position,fp) < 0.5) {
-						file.GetComponent<FragmentBallController>().DisableAndDeleteChildren();
+					if(Vector3.Distance(fragment.transform.position,fp) < 0.5) {
+						fragment.GetComponent<FragmentBallController>().DisableAndDeleteChildren();
 					}
 				}
 			}

@@ -4,7 +4,7 @@ using System.Collections;
 public class OctopusController : MonoBehaviour {
     public Transform blackLiquid;
     private Vector3 target;
-    private bool flag = false;
+    private bool inkReleased = false;
     // Use this for initialization
     public float delayTime;
     public int particleMinSize = 2;
@@ -70,9 +70,9 @@ public class OctopusController : MonoBehaviour {
 
     void OnTriggerEnter(Collider other) {
 
-        if (other.transform.tag == "Player"&&flag == false) {
-            // flag makes the ink release happen once. The emitter is never turned off again.
-            flag = true;
+        if (other.transform.tag == "Player"&&inkReleased == false) {
+            // inkReleased makes the ink release happen once. The emitter is never turned off again.
+            inkReleased = true;
             blackLiquid.GetComponent<ParticleEmitter>().emit = true;
             StartCoroutine(blackLiquidProducing());
         }

@@ -56,8 +56,8 @@ public class Options : MonoBehaviour {
         {
             PlayerPrefs.SetString("quality", "high");
         }
-        Toggle[] toggles2 = qualityOptions.GetComponentsInChildren<Toggle>();
-        foreach (Toggle t in toggles2)
+        Toggle[] qualityToggles = qualityOptions.GetComponentsInChildren<Toggle>();
+        foreach (Toggle t in qualityToggles)
         {
             if (t.gameObject.name == PlayerPrefs.GetString("quality"))
             {

@@ -107,10 +107,10 @@ public class ParticleChecker : MonoBehaviour
 	{
 		if(other.tag == "Player"){
 			float l = Mathf.Pow((player.transform.position.x - transform.position.x), 2f)+ Mathf.Pow((player.transform.position.y - transform.position.y), 2f);
-			float mjj = Mathf.Pow(l, 0.5f);
+			float playerDistance = Mathf.Pow(l, 0.5f);
 			// Push falls off linearly from 1 at the vent to 0 at the collider depth; past that
 			// depth it goes negative and pulls back.
-			float distance = 1.0f - mjj / GetComponent<BoxCollider>().size.z * 1f;
+			float distance = 1.0f - playerDistance / GetComponent<BoxCollider>().size.z * 1f;
 
 			float radius = player.transform.localScale.x *3;
 			Vector3 center= player.position;

@@ -40,9 +40,9 @@ public class PullAnimation : MonoBehaviour
 		{
 			StartCoroutine(FadeIn());
 			
-			Color aircon = tapIcon.GetComponent<SpriteRenderer>().color;
-			aircon.a = 1;
-			tapIcon.GetComponent<SpriteRenderer>().color = aircon;
+			Color iconColor = tapIcon.GetComponent<SpriteRenderer>().color;
+			iconColor.a = 1;
+			tapIcon.GetComponent<SpriteRenderer>().color = iconColor;
 		}
 		
 		// Lerp only nears endPosition, so within 0.1 counts as arrived; waiting blocks re-entry
@@ -52,9 +52,9 @@ public class PullAnimation : MonoBehaviour
 			tapIcon.GetComponent<LineRenderer>().SetPosition(1, lineStart);
 			linePosEndCurrent = lineStart;
 			
-			Color aircon = tapIcon.GetComponent<SpriteRenderer>().color;
-			aircon.a = 0;
-			tapIcon.GetComponent<SpriteRenderer>().color = aircon;
+			Color iconColor = tapIcon.GetComponent<SpriteRenderer>().color;
+			iconColor.a = 0;
+			tapIcon.GetComponent<SpriteRenderer>().color = iconColor;
 			
 			StartCoroutine(FadeOut());
 		}

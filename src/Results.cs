@@ -108,13 +108,13 @@ public class Results : MonoBehaviour {
 		
 		string starsText = string.Empty;
 		
-		for(int stage = 0; stage < stars; stage++)
+		for(int i = 0; i < stars; i++)
 		{
 			starsText += "★";
 		}
 		
 		// Pads with empty stars up to five.
-		for(int stage = 0; stage < 5-stars; stage++)
+		for(int i = 0; i < 5-stars; i++)
 		{
 			starsText += "☆";
 		}

@@ -78,11 +78,11 @@ public class SharkController : MonoBehaviour {
                 chasingPos = transform.position;
             }
 
-            float cosAngle = Mathf.Pow(player.position.x - transform.position.x, 2) + Mathf.Pow(player.position.y - transform.position.y, 2);
-            if (cosAngle != 0) {
+            float sqrDistance = Mathf.Pow(player.position.x - transform.position.x, 2) + Mathf.Pow(player.position.y - transform.position.y, 2);
+            if (sqrDistance != 0) {
                 // The x part of the unit vector to the player, times 100, ranges from -100 to 100.
                 // For example dx 3 and dy 4 give 60, so pitch is 60 - 90 = -30.
-                angle = (player.position.x - transform.position.x) / Mathf.Pow(cosAngle, (float)0.5) * 100;
+                angle = (player.position.x - transform.position.x) / Mathf.Pow(sqrDistance, (float)0.5) * 100;
             }
             else
                 angle = 0;
@@ -106,12 +106,12 @@ public class SharkController : MonoBehaviour {
            
         }
         else if (isBack) {
-            float cosAngle = Mathf.Pow(chasingPos.x - transform.position.x, 2) + Mathf.Pow(chasingPos.y - transform.position.y, 2);
-            if (cosAngle != 0)
+            float sqrDistance = Mathf.Pow(chasingPos.x - transform.position.x, 2) + Mathf.Pow(chasingPos.y - transform.position.y, 2);
+            if (sqrDistance != 0)
             {
                 // Same measure as the chase, aimed at chasingPos; the pitch sign is flipped for
                 // the descent.
-                angle = (chasingPos.x - transform.position.x) / Mathf.Pow(cosAngle, (float)0.5) * 100;
+                angle = (chasingPos.x - transform.position.x) / Mathf.Pow(sqrDistance, (float)0.5) * 100;
             }
             else
                 angle = 0;

@@ -17,14 +17,14 @@ public class SharkController2 : MonoBehaviour {
 
     bool isMarked, isBack;
     Hashtable args;
-    bool isTmp;
+    bool onJumpPath;
 
     float percentsPerSecond = 0.1f;
     float currentPathPercent;
     Vector3[] pathDots = new Vector3[6];
     Vector3[] pathDotsCircle = new Vector3[6];
-    Vector3[] pathDotsCircle2 = new Vector3[6];
-    Vector3[] pathDotsCircle3 = new Vector3[6];
+    Vector3[] pathDotsJump = new Vector3[6];
+    Vector3[] pathDotsWide = new Vector3[6];
     // Use this for initialization
     void Start () {
 
@@ -54,35 +54,35 @@ public class SharkController2 : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
-        // Player height above the shark between 2 and 5 selects the jumping path; isTmp stops it
-        // from being rebuilt on every frame.
+        // Player height above the shark between 2 and 5 selects the jumping path; onJumpPath stops
+        // it from being rebuilt on every frame.
         if (player.position.y - transform.position.y > 2)
         {
             if (player.position.y - transform.position.y < 5)
             {
                 // Swapping only within 3 units of the start x keeps the jump from happening far
                 // along the loop.
-                if (Mathf.Abs(transform.position.x - target.x) <= 3 && !isTmp)
+                if (Mathf.Abs(transform.position.x - target.x) <= 3 && !onJumpPath)
                 {
-                    isTmp = true;
+                    onJumpPath = true;
                     iTween.Stop(gameObject);
                     // Snapping y and z back to the anchor keeps the new path level; only x is kept
                     // from the current position.
                     transform.position = new Vector3(transform.position.x, target.y, target.z);
                     Hashtable args1 = new Hashtable();
 
-                    pathDotsCircle2[0] = new Vector3(target.x + XOffset, target.y, target.z);
-                    pathDotsCircle2[1] = new Vector3(target.x + XOffset, target.y, target.z + 0.5f);
+                    pathDotsJump[0] = new Vector3(target.x + XOffset, target.y, target.z);
+                    pathDotsJump[1] = new Vector3(target.x + XOffset, target.y, target.z + 0.5f);
                     // Only the middle point rises by 1.5, so the shark arcs up halfway round the
                     // loop; z depth shrinks to 0.5.
-                    pathDotsCircle2[2] = new Vector3(target.x, target.y + 1.5f, target.z + 0.5f);
-                    pathDotsCircle2[3] = new Vector3(target.x - XOffset, target.y, target.z + 0.5f);
-                    pathDotsCircle2[4] = new Vector3(target.x - XOffset, target.y, target.z);
+                    pathDotsJump[2] = new Vector3(target.x, target.y + 1.5f, target.z + 0.5f);
+                    pathDotsJump[3] = new Vector3(target.x - XOffset, target.y, target.z + 0.5f);
+                    pathDotsJump[4] = new Vector3(target.x - XOffset, target.y, target.z);
                     // Ending the path at the current position lets the loop close where the swap
                     // happened.
-                    pathDotsCircle2[5] = transform.position;
+                    pathDotsJump[5] = transform.position;
 
-                    args1.Add("path", pathDotsCircle2);
+                    args1.Add("path", pathDotsJump);
                     args1.Add("easeType", iTween.EaseType.linear);
                     args1.Add("speed", moveSpeed);
                     args1.Add("loopType", "loop");
@@ -96,20 +96,20 @@ public class SharkController2 : MonoBehaviour {
         // Heights from 5 to 6 trigger neither branch, so the current path carries on.
         if (player.position.y - transform.position.y > 6)
         {
-            // Needs isTmp set, so the wide loop is restored only after a jump path.
-            if (Mathf.Abs(transform.position.x - target.x) <= 3 && isTmp)
+            // Needs onJumpPath set, so the wide loop is restored only after a jump path.
+            if (Mathf.Abs(transform.position.x - target.x) <= 3 && onJumpPath)
             {
-                isTmp = false;
+                onJumpPath = false;
                 iTween.Stop(gameObject);
                 transform.position = new Vector3(transform.position.x, target.y, target.z);
                 Hashtable args2 = new Hashtable();
-                pathDotsCircle3[0] = new Vector3(target.x + XOffset, target.y, target.z);
-                pathDotsCircle3[1] = new Vector3(target.x + XOffset, target.y, target.z + ZOffset);
-                pathDotsCircle3[2] = new Vector3(target.x, target.y, target.z + ZOffset);
-                pathDotsCircle3[3] = new Vector3(target.x - XOffset, target.y, target.z + ZOffset);
-                pathDotsCircle3[4] = new Vector3(target.x - XOffset, target.y, target.z);
-                pathDotsCircle3[5] = transform.position;
-                args2.Add("path", pathDotsCircle3);
+                pathDotsWide[0] = new Vector3(target.x + XOffset, target.y, target.z);
+                pathDotsWide[1] = new Vector3(target.x + XOffset, target.y, target.z + ZOffset);
+                pathDotsWide[2] = new Vector3(target.x, target.y, target.z + ZOffset);
+                pathDotsWide[3] = new Vector3(target.x - XOffset, target.y, target.z + ZOffset);
+                pathDotsWide[4] = new Vector3(target.x - XOffset, target.y, target.z);
+                pathDotsWide[5] = transform.position;
+                args2.Add("path", pathDotsWide);
                 args2.Add("easeType", iTween.EaseType.linear);
                 args2.Add("speed", moveSpeed);
                 args2.Add("loopType", "loop");
@@ -124,8 +124,8 @@ public class SharkController2 : MonoBehaviour {
 
 
 
-        iTween.DrawPath(pathDotsCircle2);
-        iTween.DrawPath(pathDotsCircle3);
+        iTween.DrawPath(pathDotsJump);
+        iTween.DrawPath(pathDotsWide);
     }
 
 }

@@ -37,8 +37,8 @@ public class UIImageDrag : MonoBehaviour {
 			transform.localPosition = Vector3.Lerp(transform.localPosition, endPosition, Time.deltaTime * 1f);
 
 			// Line end eases toward 60 units above its start.
-			linePos2 = Vector3.Lerp(linePos2, linePos1 + new Vector3(0f, 60f, 0f), Time.deltaTime);
-			tapIcon.GetComponent<LineRenderer>().SetPosition(1, linePos2);
+			lineEnd = Vector3.Lerp(lineEnd, lineStart + new Vector3(0f, 60f, 0f), Time.deltaTime);
+			tapIcon.GetComponent<LineRenderer>().SetPosition(1, lineEnd);
 		}
 	}
 
@@ -69,12 +69,12 @@ public class UIImageDrag : MonoBehaviour {
 		Vector3 pos2 = Vector3.zero;
 		tapIcon.GetComponent<LineRenderer>().SetPosition(0, pos2);
 		tapIcon.GetComponent<LineRenderer>().SetPosition(1, pos2);
-		linePos1 = pos2;
-		linePos2 = pos2;
+		lineStart = pos2;
+		lineEnd = pos2;
 
 		endPosition = startPosition + diff;
 	}
 
-	Vector3 linePos1;
-	Vector3 linePos2;
+	Vector3 lineStart;
+	Vector3 lineEnd;
 }
