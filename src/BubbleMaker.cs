@@ -110,7 +110,7 @@ public class BubbleMaker : MonoBehaviour {
 				if(bubbles.Count == 3) {
 					Transform oldest = bubbles[0];
 					bubbles.Remove(oldest);
-					oldest.GetComponent<BubbleController>().PopBubble(false);;
+					oldest.GetComponent<BubbleController>().PopBubble(false);
 				}
 
 

@@ -5,8 +5,8 @@ public class FishController : MonoBehaviour {
 
     private Vector3 target;
     private Vector3[] pathDotsCircle = new Vector3[6];
-    public float moveSpeed = (float)0.5;
-    public float XOffset = (float)1;
+    public float moveSpeed = 0.5f;
+    public float XOffset = 1f;
     public float delayTime;
 	// Use this for initialization
 	void Start () {
@@ -16,10 +16,10 @@ public class FishController : MonoBehaviour {
         target = this.transform.position;
         // With XOffset 1 the x values run +1, +1.4, 0, -1.4, -1.2, 0 at depths z and z+0.3.
         pathDotsCircle[0] = new Vector3(target.x + XOffset, target.y, target.z);
-        pathDotsCircle[1] = new Vector3(target.x + XOffset + (float)0.4, target.y, target.z + (float)0.3);
-        pathDotsCircle[2] = new Vector3(target.x, target.y, target.z + (float)0.3);
-        pathDotsCircle[3] = new Vector3(target.x - XOffset - (float)0.4, target.y, target.z + (float)0.3);
-        pathDotsCircle[4] = new Vector3(target.x - XOffset - (float)0.2, target.y, target.z);
+        pathDotsCircle[1] = new Vector3(target.x + XOffset + 0.4f, target.y, target.z + 0.3f);
+        pathDotsCircle[2] = new Vector3(target.x, target.y, target.z + 0.3f);
+        pathDotsCircle[3] = new Vector3(target.x - XOffset - 0.4f, target.y, target.z + 0.3f);
+        pathDotsCircle[4] = new Vector3(target.x - XOffset - 0.2f, target.y, target.z);
         // The last point is the spawn point, so "loop" closes the shape without a jump.
         pathDotsCircle[5] = new Vector3(target.x, target.y, target.z);
 

@@ -19,7 +19,7 @@ public class FishMovements : MonoBehaviour {
 	void Update () {
         
         // The 0.1 threshold counts as arrival; movement is 1 unit per second toward the target.
-        if (Vector3.Distance(transform.position, rndShift) > (float)0.1){
+        if (Vector3.Distance(transform.position, rndShift) > 0.1f){
             transform.position = Vector3.MoveTowards(transform.position, rndShift, Time.deltaTime);
             
 

@@ -9,10 +9,10 @@ public class JellyfishController : MonoBehaviour {
     public Transform[] paths;
     private Vector3[] pathDots = new Vector3[7];
     private Vector3 oriScale;
-	public float XOneOffset = (float)0.5 ;
-	public float YOneOffset = (float)1 ;
-	public float moveSpeed = (float)1.1;
-	public float delayTime = (float)2;
+	public float XOneOffset = 0.5f ;
+	public float YOneOffset = 1f ;
+	public float moveSpeed = 1.1f;
+	public float delayTime = 2f;
 	// Use this for initialization
 	void Start () {
 
@@ -28,7 +28,7 @@ public class JellyfishController : MonoBehaviour {
         pathDots[6] = new Vector3(target.x + 7 * XOneOffset, target.y + YOneOffset, target.z);
         // Animation speed scales with moveSpeed so the default 1.1 plays at normal rate, while 2.2
         // plays it twice as fast.
-        animation["Take 001"].speed = moveSpeed / (float)1.1;
+        animation["Take 001"].speed = moveSpeed / 1.1f;
         
         StartCoroutine(startMotion());
 	}

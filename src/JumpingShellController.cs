@@ -11,14 +11,14 @@ public class JumpingShellController : MonoBehaviour {
     public Transform downShell;
     public Transform pearl;
 
-    private float shakeAmount = (float)0.04;
-    private float decreaseFactor = (float)1;
+    private float shakeAmount = 0.04f;
+    private float decreaseFactor = 1f;
     public float shakingTime = 2;
     public float delayTime;
     public float moveSpeed = 10;
     public float YOffset= 1.5f;
     private bool shakeSwitch = true;
-    public float waitingTime = (float)0;
+    public float waitingTime = 0f;
 	// Use this for initialization
 	void Start () {
         // Shaking is measured around the local position, so the shell returns exactly there after
@@ -61,7 +61,7 @@ public class JumpingShellController : MonoBehaviour {
     IEnumerator jumping() {
         if (!shakeSwitch)
         {
-            upShell.transform.eulerAngles = new Vector3((float)90, 0, 0);
+            upShell.transform.eulerAngles = new Vector3(90f, 0, 0);
             Hashtable args = new Hashtable();
             args.Add("easeType", iTween.EaseType.easeOutCirc);
             args.Add("speed", 4f);
@@ -69,15 +69,15 @@ public class JumpingShellController : MonoBehaviour {
             // 0.4.
             args.Add("y", transform.position.y + 1.5f);
             iTween.MoveTo(this.gameObject, args);
-            transform.eulerAngles = new Vector3((float)-30, 0, 0);
+            transform.eulerAngles = new Vector3(-30f, 0, 0);
 
-            yield return new WaitForSeconds((float)0.5);
+            yield return new WaitForSeconds(0.5f);
             transform.eulerAngles = new Vector3(0, 0, 0);
-            upShell.transform.eulerAngles = new Vector3((float)-10, 0, 0);
+            upShell.transform.eulerAngles = new Vector3(-10f, 0, 0);
 
             Hashtable args2 = new Hashtable();
             args2.Add("easeType", iTween.EaseType.linear);
-            args2.Add("speed", (float)0.4);
+            args2.Add("speed", 0.4f);
             args2.Add("y", transform.position.y - 1.5f);
             iTween.MoveTo(this.gameObject, args2);
             // Shaking resumes 3.75 + waitingTime seconds after the descent starts, once the

@@ -16,7 +16,7 @@ public class LightController : MonoBehaviour {
 		target = transform.position;
 		// Integer Random.Range leaves out the upper bound, so the offset is -2, -1, 0 or 1. With 0
 		// both dots coincide and the light stays still.
-		XOffet = Random.Range(-2, 2)/1f;
+		XOffet = Random.Range(-2, 2);
 		pathDots[0] = new Vector3 (target.x + XOffet , target.y, target.z);
 		pathDots[1] = new Vector3 (target.x , target.y, target.z);
 				

@@ -13,9 +13,9 @@ public class OctopusController : MonoBehaviour {
     ParticleEmitter emitter;
     ParticleRenderer renderer;
     private Vector3[] pathDots = new Vector3[7];
-    public float XOffset = (float)0.5;
-    public float YOffset = (float)0.5;
-    public float moveSpeed = (float)1;
+    public float XOffset = 0.5f;
+    public float YOffset = 0.5f;
+    public float moveSpeed = 1f;
     void Start()
     {
         // blackLiquid must carry both a ParticleEmitter and a ParticleRenderer.

@@ -15,14 +15,14 @@ public class SeahorseController : MonoBehaviour {
         // 2.2 below.
         target = this.transform.position;
 
-        pathDots[0] = new Vector3(target.x - (float)0.9, target.y - (float)0.8, target.z);
-        pathDots[1] = new Vector3(target.x - (float)0.16, target.y - (float)0.8, target.z);
-        pathDots[2] = new Vector3(target.x +  (float)0.73, target.y - (float)0.48, target.z);
-        pathDots[3] = new Vector3(target.x - (float)1.16, target.y - (float)1.1, target.z);
-        pathDots[4] = new Vector3(target.x + (float)0.76, target.y - (float)1.33, target.z);
-        pathDots[5] = new Vector3(target.x - (float)0.2, target.y - (float)1.9, target.z);
-        pathDots[6] = new Vector3(target.x + (float)0.73, target.y - (float)2.22, target.z);
-        pathDots[7] = new Vector3(target.x +  (float)0.15, target.y - (float)0.15 , target.z);
+        pathDots[0] = new Vector3(target.x - 0.9f, target.y - 0.8f, target.z);
+        pathDots[1] = new Vector3(target.x - 0.16f, target.y - 0.8f, target.z);
+        pathDots[2] = new Vector3(target.x +  0.73f, target.y - 0.48f, target.z);
+        pathDots[3] = new Vector3(target.x - 1.16f, target.y - 1.1f, target.z);
+        pathDots[4] = new Vector3(target.x + 0.76f, target.y - 1.33f, target.z);
+        pathDots[5] = new Vector3(target.x - 0.2f, target.y - 1.9f, target.z);
+        pathDots[6] = new Vector3(target.x + 0.73f, target.y - 2.22f, target.z);
+        pathDots[7] = new Vector3(target.x +  0.15f, target.y - 0.15f , target.z);
         // Ends on the spawn point so "loop" restarts without a jump.
         pathDots[8] = new Vector3(target.x, target.y, target.z);
 

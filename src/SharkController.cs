@@ -14,10 +14,10 @@ public class SharkController : MonoBehaviour {
     private Vector3[] pathDots = new Vector3[2];
     private Vector3[] pathDots1 = new Vector3[2];
     private Vector3[] pathDotsCircle = new Vector3[5];
-    public float XOffet = (float)4 ;
-    public float ZOffet = (float)5 ;
-    public float moveSpeed = (float)3;
-    public float pursueSpeed = (float)0.5;
+    public float XOffet = 4f ;
+    public float ZOffet = 5f ;
+    public float moveSpeed = 3f;
+    public float pursueSpeed = 0.5f;
     public float delayTime;
 
     void Start(){
@@ -82,7 +82,7 @@ public class SharkController : MonoBehaviour {
             if (sqrDistance != 0) {
                 // The x part of the unit vector to the player, times 100, ranges from -100 to 100.
                 // For example dx 3 and dy 4 give 60, so pitch is 60 - 90 = -30.
-                angle = (player.position.x - transform.position.x) / Mathf.Pow(sqrDistance, (float)0.5) * 100;
+                angle = (player.position.x - transform.position.x) / Mathf.Pow(sqrDistance, 0.5f) * 100;
             }
             else
                 angle = 0;
@@ -111,7 +111,7 @@ public class SharkController : MonoBehaviour {
             {
                 // Same measure as the chase, aimed at chasingPos; the pitch sign is flipped for
                 // the descent.
-                angle = (chasingPos.x - transform.position.x) / Mathf.Pow(sqrDistance, (float)0.5) * 100;
+                angle = (chasingPos.x - transform.position.x) / Mathf.Pow(sqrDistance, 0.5f) * 100;
             }
             else
                 angle = 0;
@@ -137,7 +137,7 @@ public class SharkController : MonoBehaviour {
 
     IEnumerator backToChasingPosition() {
 
-        transform.position = Vector3.MoveTowards(this.transform.position, chasingPos, (float)0.001);
+        transform.position = Vector3.MoveTowards(this.transform.position, chasingPos, 0.001f);
         isMarked = false;
         yield return new WaitForSeconds(0);
     }

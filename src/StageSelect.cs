@@ -71,7 +71,7 @@ public class StageSelect : MonoBehaviour
             currentStage = PlayerPrefs.GetInt("lastStagePlayed");
             // With 5 stages unlocked and stage 3 last played, scrollPos = 2/5 = 0.4, which Scroll
             // maps back to stage 3.
-            scrollPos = ((float)(currentStage - 1)) / ((float)stageCount);
+            scrollPos = (currentStage - 1) / stageCount;
 
             // swipe to current stage
             Scroll(scrollPos);
@@ -111,7 +111,7 @@ public class StageSelect : MonoBehaviour
             Transform scroll = GameObject.Find(currentStage.ToString()).transform;
             scroll.GetComponent<CanvasGroup>().alpha = 1;
 
-            Text[] texts = scroll.GetComponentsInChildren<Text>(); ;
+            Text[] texts = scroll.GetComponentsInChildren<Text>();
             foreach (Text t in texts)
             {
                 Color c = t.color;

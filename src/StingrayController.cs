@@ -7,8 +7,8 @@ public class StingrayController : MonoBehaviour {
 
     private Vector3[] pathDotsCircle = new Vector3[5];
     public float XOffset = 4;
-	public float moveSpeed = (float)3;
-	public float delayTime = (float)2;
+	public float moveSpeed = 3f;
+	public float delayTime = 2f;
 	// Use this for initialization
 	void Start () {
         // Same rectangle as the shark, 2*XOffset wide and a fixed 5 deep, closing on the spawn

@@ -66,11 +66,10 @@ public class UIImageDrag : MonoBehaviour {
 		startPosition = transform.localPosition;
 
 		tapIcon.localPosition = startPosition + new Vector3(20f, 40f, 0f);
-		Vector3 pos2 = Vector3.zero;
-		tapIcon.GetComponent<LineRenderer>().SetPosition(0, pos2);
-		tapIcon.GetComponent<LineRenderer>().SetPosition(1, pos2);
-		lineStart = pos2;
-		lineEnd = pos2;
+		tapIcon.GetComponent<LineRenderer>().SetPosition(0, Vector3.zero);
+		tapIcon.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
+		lineStart = Vector3.zero;
+		lineEnd = Vector3.zero;
 
 		endPosition = startPosition + diff;
 	}

@@ -5,8 +5,8 @@ public class whale2Controller : MonoBehaviour {
 
     private Vector3 target;
     private Vector3[] pathDotsCircle = new Vector3[5];
-	public float XOffset = (float)4 ;
-	public float moveSpeed = (float)1;
+	public float XOffset = 4f ;
+	public float moveSpeed = 1f;
     public float delayTime;
 	// Use this for initialization
 	void Start () {

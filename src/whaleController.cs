@@ -7,8 +7,8 @@ public class whaleController : MonoBehaviour {
     private Vector3 target;
     private Vector3[] pathDots = new Vector3[2];
     public float delayTime;
-    public float XOffset = (float)2;
-    public float moveSpeed = (float)0.2;
+    public float XOffset = 2f;
+    public float moveSpeed = 0.2f;
 	void Start () {
         target = this.transform.position;
 
