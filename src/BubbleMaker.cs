@@ -122,11 +122,11 @@ public class BubbleMaker : MonoBehaviour {
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			float position = 0f;
 			floorPlane.Raycast(ray, out position);
-			Vector3 intersection0 = ray.GetPoint(position);
+			Vector3 fingerPosition = ray.GetPoint(position);
 
 			// The aim line points away from the finger, capped at length 1.5. Dragging 3 units
 			// left draws 1.5 units right.
-			Vector3 norm = bubbleCreatePosition-intersection0;
+			Vector3 norm = bubbleCreatePosition-fingerPosition;
 			float maxMag = 1.5f;
 			if(norm.magnitude > maxMag)
 				norm = norm.normalized * (maxMag);
@@ -149,12 +149,12 @@ public class BubbleMaker : MonoBehaviour {
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			float position = 0f;
 			if(floorPlane.Raycast(ray, out position)) {
-				Vector3 intersection0 = ray.GetPoint(position);
-				intersection0.z = 0f;
+				Vector3 fingerPosition = ray.GetPoint(position);
+				fingerPosition.z = 0f;
 
 				// The launch points opposite the drag, always at length 1.5. It only applies to
 				// drags over 0.75; shorter drags keep the default rise.
-				Vector3 normal = (bubbleCreatePosition-intersection0).normalized * 1.5f;
+				Vector3 normal = (bubbleCreatePosition-fingerPosition).normalized * 1.5f;
 
 				Transform b;
 
@@ -169,7 +169,7 @@ public class BubbleMaker : MonoBehaviour {
 
 				bubbles.Add(b);
 
-				if(Vector3.Distance(bubbleCreatePosition, intersection0) > 0.75f)
+				if(Vector3.Distance(bubbleCreatePosition, fingerPosition) > 0.75f)
 					b.GetComponent<BubbleController>().SetVelocity(normal);
 
 			}

@@ -5,7 +5,7 @@ public class JumpingShellController : MonoBehaviour {
 
     private Vector3 originalPos;
     private Vector3 targetPos;
-    private bool delay = false;
+    private bool delayOver = false;
 
     public Transform upShell;
     public Transform downShell;
@@ -32,12 +32,12 @@ public class JumpingShellController : MonoBehaviour {
 
     IEnumerator startDelay() {
         yield return new WaitForSeconds(delayTime);
-        delay = true;
+        delayOver = true;
     }
 	// Update is called once per frame
 	void Update () {
         // Nothing happens until delayTime has passed, and nothing happens while a jump is running.
-        if (shakeSwitch&&delay) {
+        if (shakeSwitch&&delayOver) {
 
 
             if (shakingTime > 0)
